@@ -1,0 +1,66 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+//The script is one of the RACE_RESULTS child components
+//Measures the distance this vehicle travels in a Race and shows the progress distance
+//It also manages the payout multiplication
+
+public partial class RACE_DISTANCE : MonoBehaviour
+{
+    public Text DISTANCE_VALUE;
+    public Text TOTAL_DISTANCE;
+    public Text TOTAL_PAYOUT;
+    public GameObject VIDEO_ADS_BTN;
+
+    private float PAYOUT;
+    private float MULTIPLIED_PAYOUT;
+    private float METERS;
+    private string UNITS = "KM";
+
+    private void Start()
+    { 
+       //start count meters
+       CAR_SPAWN = this.transform.position;
+    }
+
+    private void FixedUpdate()
+    { 
+       // Adds the straight-line distance moved since the last physics step, divided by 1000 to
+       // turn metres into kilometres.
+       METERS += Vector3.Distance(this.transform.position, CAR_SPAWN)/1000;
+       // Moving the reference point each step means only the new distance is counted, not the
+       // distance from the start.
+       CAR_SPAWN = this.transform.position;
+
+       //Set the Text
+       DISTANCE_VALUE.text = METERS.ToString("F1") + " " + UNITS;
+       //set the payout based on the distance multiplication text
+       PAYOUT += (METERS);
+       //Pass the distance value to the total distance text
+       TOTAL_DISTANCE.text = DISTANCE_VALUE.text;
+       // Payout adds the running kilometre total on every physics step, so it grows faster the
+       // further the car has gone.
+       TOTAL_PAYOUT.text = PAYOUT.ToString("0");
+
+    }
+    
+    //Button event that starts the multiplication process
+    
+    public void ADS_MONEY_MULTIPLY()
+    {
+        //set the active Btn to disabled
+        StartCoroutine(MULTIPLY_MONEY());
+    }
+
+    IEnumerator MULTIPLY_MONEY()
+    {
+        
+        // The 5x is worked out from the payout at the moment of the press and only changes the
+        // text. The FixedUpdate above will overwrite that text on its next step.
+        MULTIPLIED_PAYOUT = PAYOUT*5;
+        TOTAL_PAYOUT.text = MULTIPLIED_PAYOUT.ToString("0");
+        yield return new WaitForSeconds(.25f);
+        VIDEO_ADS_BTN.SetActive(false);
+    }
+}

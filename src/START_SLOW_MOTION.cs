@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+public class START_SLOW_MOTION : MonoBehaviour
+{
+
+    public GameObject TUTORIAL_STEP;
+    public GameObject NEXT_STEP;
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    /// <summary>
+    /// Only hides the tutorial step. SHOW_NEXT_STEP is never started in this class.
+    /// </summary>
+    public void SLOW_MOTION_OFF()
+    {
+        TUTORIAL_STEP.SetActive(false);
+    }
+    
+    IEnumerator SHOW_NEXT_STEP()
+    {
+        yield return new WaitForSeconds(5f);
+        NEXT_STEP.SetActive(true);
+    }
+}
