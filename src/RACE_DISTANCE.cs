@@ -17,6 +17,7 @@ public partial class RACE_DISTANCE : MonoBehaviour
     private float MULTIPLIED_PAYOUT;
     private float METERS;
     private string UNITS = "KM";
+    private Vector3 CAR_SPAWN;
 
     private void Start()
     { 
@@ -41,7 +42,7 @@ public partial class RACE_DISTANCE : MonoBehaviour
        TOTAL_DISTANCE.text = DISTANCE_VALUE.text;
        // Payout adds the running kilometre total on every physics step, so it grows faster the
        // further the car has gone.
-       TOTAL_PAYOUT.text = PAYOUT.ToString("0");
+       TOTAL_PAYOUT.text = (MULTIPLIED_PAYOUT > 0 ? MULTIPLIED_PAYOUT : PAYOUT).ToString("0");
 
     }
     
@@ -56,8 +57,8 @@ public partial class RACE_DISTANCE : MonoBehaviour
     IEnumerator MULTIPLY_MONEY()
     {
         
-        // The 5x is worked out from the payout at the moment of the press and only changes the
-        // text. The FixedUpdate above will overwrite that text on its next step.
+        // The 5x is worked out from the payout at the moment of the press; FixedUpdate keeps
+        // showing it from then on.
         MULTIPLIED_PAYOUT = PAYOUT*5;
         TOTAL_PAYOUT.text = MULTIPLIED_PAYOUT.ToString("0");
         yield return new WaitForSeconds(.25f);

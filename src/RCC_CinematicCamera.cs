@@ -10,6 +10,8 @@ public partial class RCC_CinematicCamera : MonoBehaviour {
 
     public float targetFOV = 60f;   //  Field of view.
 
+    private Vector3 targetPosition;
+
     private void Start() {
 
         //  If no pivot is selected, create new one as a child.

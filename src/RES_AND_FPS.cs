@@ -8,8 +8,8 @@ public class RES_AND_FPS : MonoBehaviour
     int Low_Height;
     
     /// <summary>
-    /// These field initialisers read Screen while the object is being constructed, and the fields
-    /// are never used.
+    /// These field initialisers read the native size while the object is being constructed; HIGH
+    /// goes back to it.
     /// </summary>
     int Width = Screen.width;
     int Height = Screen.height;
@@ -39,9 +39,7 @@ public class RES_AND_FPS : MonoBehaviour
     
     public void RESOLUTION_HIGH()
     {
-        // High reuses the current screen size. After choosing low or medium, that is the reduced
-        // size, not the native one.
-        Screen.SetResolution(Screen.width, Screen.height, true);
+        Screen.SetResolution(Width, Height, true);
         Debug.Log("RESOLUTION : HIGH");
     }
 }

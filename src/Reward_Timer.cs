@@ -95,25 +95,24 @@ public class Reward_Timer : MonoBehaviour {
                 time_float = 0;
                 if (seconds == 0)
                 {
-                    seconds = 59;
                     if (minutes == 0)
                     {
-                        minutes = 59;
                         if (hours == 0)
                         {
-                            // At 0:00:00 Reward fires, but the seconds and minutes have already
-                            // been set to 59. The countdown then stays at 0:59:59 and keeps firing
-                            // Reward about once a second.
+                            // At 0:00:00 Reward fires and the countdown stays at zero.
                             Reward();
                         }
                         else
                         {
                             hours--;
+                            minutes = 59;
+                            seconds = 59;
                         }
                     }
                     else
                     {
                         minutes--;
+                        seconds = 59;
                     }
                 }
                 else
@@ -135,6 +134,8 @@ public class Reward_Timer : MonoBehaviour {
             SetTimers();
             timer = "Loading...";
         }
+
+        GetComponent<Text>().text = timer;
 	}
 
     public void Reward()

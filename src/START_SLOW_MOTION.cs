@@ -14,11 +14,12 @@ public class START_SLOW_MOTION : MonoBehaviour
     }
 
     /// <summary>
-    /// Only hides the tutorial step. SHOW_NEXT_STEP is never started in this class.
+    /// Hides the tutorial step; the next step shows 5 seconds later.
     /// </summary>
     public void SLOW_MOTION_OFF()
     {
         TUTORIAL_STEP.SetActive(false);
+        StartCoroutine(SHOW_NEXT_STEP());
     }
     
     IEnumerator SHOW_NEXT_STEP()

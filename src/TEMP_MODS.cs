@@ -121,7 +121,7 @@ public class TEMP_MODS : MonoBehaviour
         
         PlayerPreferences.ChangeIntPreferences(tokens[0] + PlayerPreferencesID.VEHICLE_WHEELS_COLOR_ID, initial_vehicleCalipers);
         //Mark the initial parts as unlocked
-        PlayerPreferences.ChangeIntPreferences(tokens[0] + "_" +initial_vehicleColor+ PlayerPreferencesID.VEHICLE_COLOR_ID, 1);
+        PlayerPreferences.ChangeIntPreferences(tokens[0] + "_" +initial_vehicleColor+ PlayerPreferencesID.VEHICLE_COLOR_UNLOCKED, 1);
         
         PlayerPreferences.ChangeIntPreferences(tokens[0] +"_"+ initial_vehicleWheelsModel + PlayerPreferencesID.VEHICLE_WHEEL_UNLOCKED, 1);
         

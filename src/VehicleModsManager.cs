@@ -432,7 +432,7 @@ public class VehicleModsManager : MonoBehaviour
 
     public void ChangeSpoilerColor(GameObject spoiler, int color_id)
     {
-
+        spoiler.GetComponent<Renderer>().material.CopyPropertiesFromMaterial(COLOR_LIST[color_id]);
     }
 
 

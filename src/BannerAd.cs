@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BannerAd : MonoBehaviour
+{
+    public void DestroyBanner()
+    {
+        Destroy(gameObject);
+    }
+}

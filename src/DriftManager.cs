@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DriftManager : MonoBehaviour
+{
+    public float driftScore;
+}
