@@ -9,7 +9,7 @@ public class GarageScene
 {
     static TimePage timePage;
 
-    public GameObject Manager, Tutorial, Player, Dashboard, Customizer, RewardButton, RewardTimer, Banner;
+    public GameObject Manager, Tutorial, Player, Dashboard, Customizer, RewardButton, TimerPanel, RewardTimer, Banner;
     public PlayerPreferences Preferences;
     public VehicleModsManager Mods;
     public PlayerStatsManager Stats;
@@ -162,7 +162,8 @@ public class GarageScene
         RewardButton = Make("RewardButton", Make("AdRow", panel));
         RewardVidAds ads = RewardButton.AddComponent<RewardVidAds>();
         ads.GM = Stats;
-        ads.TimerText = RewardTimer = Make("RewardTimer", null, "RewardAdTimer", false);
+        ads.TimerText = TimerPanel = Make("TimerPanel", null, "Untagged", false);
+        RewardTimer = Make("RewardTimer", null, "RewardAdTimer");
         RewardTimer.AddComponent<Text>();
     }
 
