@@ -31,11 +31,9 @@ public class RCC_CustomizerExample : MonoBehaviour
     {
         TEMP_MODS mods = car.GetComponent<TEMP_MODS>();
         RCC_CarControllerV3 controller = car.GetComponent<RCC_CarControllerV3>();
-        float factor = 1f + stage / 10f;
-
-        controller.maxspeed = mods.KMH_STOCK * factor;
-        controller.engineTorque = mods.HP_STOCK * factor;
-        controller.brakeTorque = mods.BNM_STOCK * factor;
+        controller.maxspeed = mods.KMH_STOCK * (10 + stage) / 10f;
+        controller.engineTorque = mods.HP_STOCK * (10 + stage) / 10f;
+        controller.brakeTorque = mods.BNM_STOCK * (10 + stage) / 10f;
         controller.useTurbo = stage > 0 || mods.TURBO;
         controller.useExhaustFlame = stage > 0 || mods.EXHAUST_FLAME;
         mods.CURRENT_STAGE = stage;

@@ -368,4 +368,58 @@ public class ScriptTests : SceneTest
         Assert.True(paint == null);
         Assert.NotSame(paint, factory.Get("Custom/GR3DCarPaint"));
     }
+
+    [Fact]
+    public void J14_RACE_DISTANCE_CountsTheKilometresAndKeepsTheFivefoldPayout()
+    {
+        RACE_DISTANCE race = null;
+        Load("RACE", () =>
+        {
+            race = Make<RACE_DISTANCE>("Car");
+            race.DISTANCE_VALUE = Make<Text>("Distance");
+            race.TOTAL_DISTANCE = Make<Text>("Total");
+            race.TOTAL_PAYOUT = Make<Text>("Payout");
+            race.VIDEO_ADS_BTN = Make("Video");
+        });
+        EngineHost.Step(0.02f);
+        race.transform.position = new Vector3(1500, 0, 0);
+        EngineHost.Step(0.02f);
+        EngineHost.Step(0.02f);
+        Assert.Equal(("1.5 KM", "1.5 KM", "3"), (race.DISTANCE_VALUE.text, race.TOTAL_DISTANCE.text, race.TOTAL_PAYOUT.text));
+        race.ADS_MONEY_MULTIPLY();
+        Assert.Equal("15", race.TOTAL_PAYOUT.text);
+        Assert.True(race.VIDEO_ADS_BTN.activeSelf);
+        Run(0.3f);
+        Assert.Equal("15", race.TOTAL_PAYOUT.text);
+        Assert.False(race.VIDEO_ADS_BTN.activeSelf);
+    }
+
+    [Fact]
+    public void J15_RACE_START_GO_CountsDownThenGivesControl()
+    {
+        RACE_START_GO start = null;
+        AudioSource seconds = null, go = null;
+        Load("RACE", () =>
+        {
+            start = Make<RACE_START_GO>("Start");
+            start.STANDARD_HUD = Make("HUD", null, "Untagged", false);
+            start.CAR_CONTROL = Make("Control", null, "Untagged", false);
+            start.START_GO = Make("Countdown");
+            start.START_THREE_SECONDS_GO = Make<Text>("Count", start.START_GO);
+            typeof(RACE_START_GO).GetField("secondsSound", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(start, seconds = Make<AudioSource>("Beep"));
+            typeof(RACE_START_GO).GetField("goSound", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(start, go = Make<AudioSource>("Go"));
+        });
+        string[] shown = new string[5];
+        Run(0.1f);
+        for (int i = 0; i < 5; i++)
+        {
+            Run(1);
+            shown[i] = start.START_THREE_SECONDS_GO.text;
+            if (i == 3) Assert.True(start.CAR_CONTROL.activeSelf && start.STANDARD_HUD.activeSelf && go.isPlaying);
+            else if (i < 3) Assert.False(start.CAR_CONTROL.activeSelf);
+        }
+        Assert.Equal(new[] { "3", "2", "1", "GO!", "GO!" }, shown);
+        Assert.True(seconds.isPlaying);
+        Assert.False(start.START_GO.activeSelf);
+    }
 }
