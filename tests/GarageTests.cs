@@ -11,6 +11,14 @@ public class GarageTests : SceneTest
 {
     static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 
+    // The account kim/pw, and the credentials this device saved.
+    static void SignIn(string password)
+    {
+        AccountDatabase.CreateAccount("kim", "pw");
+        PlayerPrefs.SetString("Credentials_U", "kim");
+        PlayerPrefs.SetString("Credentials_P", password);
+    }
+
     [Fact]
     public void J10_PlayerPreferences_NewAccountResetsTheCarsShowsTheTutorialAndLoadsPlateAndTime()
     {
@@ -66,9 +74,7 @@ public class GarageTests : SceneTest
     public void J11_PlayerPreferences_CloudSaveReadsBackIntoTheSamePreferencesFor53Cars()
     {
         string[] cars = new UpdateString().Cars.ToArray();
-        AccountDatabase.CreateAccount("kim", "pw");
-        PlayerPrefs.SetString("Credentials_U", "kim");
-        PlayerPrefs.SetString("Credentials_P", "pw");
+        SignIn("pw");
         PlayerPrefs.SetInt(PlayerPreferencesID.OLD_ACCOUNT, 1);
         PlayerPrefs.SetInt(PlayerPreferencesID.STATS_MONEY, 777);
         string[] flags = { "E30_VEHICLE_UNLOCKED", "R34_391_VEHICLE_WHEEL_UNLOCKED", "GT_24_COLOR_UNLOCKED", "GT_2_VEHICLE_STAGE_UNLOCKED", "GT_9_WHEELS_COLOR_UNLOCKED" };
@@ -95,9 +101,7 @@ public class GarageTests : SceneTest
     [Fact]
     public void J11_PlayerPreferences_LogOutSavesThenForgetsTheCredentials()
     {
-        AccountDatabase.CreateAccount("kim", "pw");
-        PlayerPrefs.SetString("Credentials_U", "kim");
-        PlayerPrefs.SetString("Credentials_P", "pw");
+        SignIn("pw");
         Garage();
         Frame();
         PlayerPreferences.LogOut();
@@ -303,10 +307,8 @@ public class GarageTests : SceneTest
     {
         char[] flags = new string('0', 53 * 431).ToCharArray();
         flags[1] = flags[53 + 392 * 52 + 391] = flags[53 * 431 - 1] = '1';
-        AccountDatabase.CreateAccount("kim", "pw");
+        SignIn("pw");
         DCFSet("kim", "pw", Fields + new string(flags));
-        PlayerPrefs.SetString("Credentials_U", "kim");
-        PlayerPrefs.SetString("Credentials_P", "pw");
         Load("TEST", () => Make<UpdateString>("Loader"));
         Run(0.1f);
         Assert.Equal(("SUPRA", 18, "GR-7", "Kim"), (PlayerPrefs.GetString(PlayerPreferencesID.VEHICLE_NAME), Pref(PlayerPreferencesID.VEHICLE_ID), PlayerPrefs.GetString(PlayerPreferencesID.VEHICLE_PLATE), PlayerPrefs.GetString("PlayerName")));
@@ -319,9 +321,7 @@ public class GarageTests : SceneTest
     [Fact]
     public void J33_UpdateString_ARefusedLoginLogsFail()
     {
-        AccountDatabase.CreateAccount("kim", "pw");
-        PlayerPrefs.SetString("Credentials_U", "kim");
-        PlayerPrefs.SetString("Credentials_P", "guess");
+        SignIn("guess");
         Load("TEST", () => Make<UpdateString>("Loader"));
         Run(0.1f);
         Assert.Contains("Fail", EngineHost.Log);

@@ -37,7 +37,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public readonly Transform transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -126,7 +125,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return _parent; } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
