@@ -36,6 +36,14 @@ public static class Program
         scene.Selector.SelectVehicle();
         EngineHost.Run(4);
         Show("selected it");
+
+        ads.ShowRewardedAd();
+        ads.ShowRewardedAd();
+        scene.Mods.pVehicleObject = scene.Shown.gameObject;
+        scene.Mods.ChangeVehicleColor(22);
+        scene.Mods.BuyColor();
+        EngineHost.Run(1);
+        Show("painted it");
     }
 
     static void Show(string what)
@@ -46,7 +54,7 @@ public static class Program
         Console.WriteLine(what + ": money " + scene.Money.text + ", gold " + scene.Gold.text
             + ", ads left " + PlayerPreferences._avalabileAds
             + ", car shown " + name[0] + " (" + (PlayerPreferences.isCarUnlocked(name[0]) ? "unlocked" : scene.Selector.CAR_2_REWARD_BTN.activeSelf ? "locked, won by reward" : "locked, price " + scene.Price.text) + ")"
-            + ", paint " + car.VEHICLE_COLOR + " " + paint.shader.name
+            + ", paint " + PlayerPrefs.GetInt(name[0] + PlayerPreferencesID.VEHICLE_COLOR_ID) + " (" + paint.shader.name + ")"
             + ", player car " + (PlayerPrefs.GetString(PlayerPreferencesID.VEHICLE_NAME)));
     }
 }
