@@ -70,7 +70,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name) { return EngineHost.Live().FirstOrDefault(g => g.name == name); }
         public static GameObject FindWithTag(string tag) { return EngineHost.Live().FirstOrDefault(g => g.tag == tag); }
