@@ -39,7 +39,6 @@ public static class Program
 
         ads.ShowRewardedAd();
         ads.ShowRewardedAd();
-        scene.Mods.pVehicleObject = scene.Shown.gameObject;
         scene.Mods.ChangeVehicleColor(22);
         scene.Mods.BuyColor();
         EngineHost.Run(1);

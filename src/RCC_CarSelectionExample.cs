@@ -315,6 +315,7 @@ public class RCC_CarSelectionExample : MonoBehaviour
     public void SelectVehicle() 
     {
         RCC.RegisterPlayerVehicle(_spawnedVehicles[selectedIndex]);
+        GameObject.FindWithTag("GAMEMANAGER").GetComponent<VehicleModsManager>().pVehicleObject = _spawnedVehicles[selectedIndex].gameObject;
 
         if (RCCCamera && RCCCamera.GetComponent<RCC_CameraCarSelection>())
             RCCCamera.GetComponent<RCC_CameraCarSelection>().enabled = false;
@@ -333,6 +334,7 @@ public class RCC_CarSelectionExample : MonoBehaviour
     public void SelectFirstVehicle()
     {
         RCC.RegisterPlayerVehicle(_spawnedVehicles[0]);
+        GameObject.FindWithTag("GAMEMANAGER").GetComponent<VehicleModsManager>().pVehicleObject = _spawnedVehicles[0].gameObject;
         PlayerPreferences._vehName = _spawnedVehicles[0].transform.name;
         PlayerPreferences._vehID = 0;
         PlayerPreferences.ChangeIntPreferences(PlayerPreferencesID.VEHICLE_ID, 0);

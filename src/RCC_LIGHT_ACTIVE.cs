@@ -19,7 +19,7 @@ public class RCC_LIGHT_ACTIVE : MonoBehaviour
     {
         // At an intensity of 0.07 or lower the renderer is hidden. Any value above that shows it
         // again.
-        if (sharedLight.intensity <= 0.07)
+        if (sharedLight.intensity <= 0.07f)
         {
             lightRenderer.SetActive(false);
         }

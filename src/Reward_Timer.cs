@@ -70,11 +70,17 @@ public class Reward_Timer : MonoBehaviour {
                 }
 
                 hours -= currentHours;
+                // The wait is never more than 3 hours, so a longer one is a reward time past
+                // midnight that was not wrapped ("25:15:00"): it is a day too long.
+                if (hours * 3600 + minutes * 60 + seconds > 3 * 3600)
+                {
+                    hours -= 24;
+                }
                 // A negative hour difference means the reward time has passed, so ads are refilled
-                // at once. Hours are not wrapped, so a reward time past midnight compares as
-                // already due.
+                // at once and the countdown stands at zero.
                 if (hours < 0)
                 {
+                    hours = minutes = seconds = 0;
                     Reward();
                 }
             }
@@ -89,18 +95,20 @@ public class Reward_Timer : MonoBehaviour {
         if (time_set)
         {
             // Counts down one second each time more than a second of frame time has built up. The
-            // carry-over past 1 is thrown away, so the count runs slightly slow.
+            // carry-over past 1 is kept for the next second.
+            time_float += Time.deltaTime;
             if (time_float > 1)
             {
-                time_float = 0;
+                time_float -= 1;
                 if (seconds == 0)
                 {
                     if (minutes == 0)
                     {
                         if (hours == 0)
                         {
-                            // At 0:00:00 Reward fires and the countdown stays at zero.
-                            Reward();
+                            // At 0:00:00 Reward fires once and the countdown stays at zero.
+                            if (!reward)
+                                Reward();
                         }
                         else
                         {
@@ -119,10 +127,6 @@ public class Reward_Timer : MonoBehaviour {
                 {
                     seconds--;
                 }
-            }
-            else
-            {
-                time_float += Time.deltaTime;
             }
 
             // Parts are not zero-padded, so 1h 5m 3s shows as "1:5:3".

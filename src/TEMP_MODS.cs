@@ -261,7 +261,7 @@ public class TEMP_MODS : MonoBehaviour
 
             // Multiplayer loading stops only once a plate has arrived, which means the synced
             // prefs are filled in.
-            if (SceneManager.GetActiveScene().name == "START_MULTIPLAYER" && vehPrefs.vehiclePlate != string.Empty)
+            if (SceneManager.GetActiveScene().name == "START_MULTIPLAYER" && !string.IsNullOrEmpty(vehPrefs.vehiclePlate))
             {
                 StartCoroutine(STOP_MOD_SEARCH());
             }

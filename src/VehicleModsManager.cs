@@ -484,8 +484,7 @@ public class VehicleModsManager : MonoBehaviour
             VehiclePreferences rVehOb_preferences = PlayerPreferences.GetVehiclePreferences
                (pVehicleObject.transform.name);
 
-            if (rVehOb_preferences.vehicleStage == 0)
-                STOCK_STAGE_CHECKMARK.SetActive(true);
+            STOCK_STAGE_CHECKMARK.SetActive(rVehOb_preferences.vehicleStage == 0);
                 
 
             Debug.Log("veh stage: " + rVehOb_preferences.vehicleStage);

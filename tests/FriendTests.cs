@@ -152,11 +152,12 @@ public class FriendTests : SceneTest
         list.FriendInputField.text = "Ann";
         list.AddNewFriend(list.FriendInputField);
         Assert.Equal(new[] { "Ann", "Bo" }, list.Friends);
-        list.RemoveFriend("Ann");
-        Run(0.1f);
         list.RemoveFriend("Bo");
         Run(0.1f);
-        Assert.Equal(0, list.ListBox.childCount);
+        Assert.Equal("1 ONLINE", list.FriendCount.text);
+        list.RemoveFriend("Ann");
+        Run(0.1f);
+        Assert.Equal((0, "0 ONLINE", "0 ONLINE"), (list.ListBox.childCount, list.FriendCount.text, list.ViewPanelFriendCount.text));
         Assert.Equal("", PlayerPrefs.GetString("KimFriendList"));
         PlayerPreferences._username = "";
         list.FriendInputField.text = "Dee";

@@ -197,6 +197,7 @@ public class GarageTests : SceneTest
         selector.SelectVehicle();
         RCC_CarControllerV3 car = selector._spawnedVehicles[1];
         Assert.Same(car, RCC_SceneManager.Instance.activePlayerVehicle);
+        Assert.Same(car.gameObject, garage.Mods.pVehicleObject);
         Assert.Equal((1, "E30(Clone)"), (Pref(PlayerPreferencesID.VEHICLE_ID), PlayerPrefs.GetString(PlayerPreferencesID.VEHICLE_NAME)));
         car.SetCanControl(true);
         car.GetComponent<Rigidbody>().velocity = new Vector3(5, 0, 0);
@@ -208,6 +209,7 @@ public class GarageTests : SceneTest
         Assert.Equal(0, car.GetComponent<Rigidbody>().velocity.magnitude);
         selector.SelectFirstVehicle();
         Assert.Same(selector._spawnedVehicles[0], RCC_SceneManager.Instance.activePlayerVehicle);
+        Assert.Same(selector._spawnedVehicles[0].gameObject, garage.Mods.pVehicleObject);
         Assert.Equal("AE86(Clone)", PlayerPreferences._vehName);
     }
 
@@ -255,12 +257,14 @@ public class GarageTests : SceneTest
     [Fact]
     public void J25_Reward_Timer_CountsDownShowsItAndRefillsAtZero()
     {
-        Text label = Timer("10:00:00", "10:00:02");
+        Text label = Timer("10:00:00", "10:01:02");
         Frame();
         Assert.Equal("Loading...", label.text);
         Frame();
+        Assert.Equal("0:1:2", label.text);
+        Run(60.5f);
         Assert.Equal("0:0:2", label.text);
-        Run(2.5f);
+        Run(2);
         Assert.Equal("0:0:0", label.text);
         Assert.Equal(0, PlayerPreferences._avalabileAds);
         Run(1);
@@ -273,9 +277,23 @@ public class GarageTests : SceneTest
     {
         Text label = Timer("10:00:00", "09:59:59");
         Frame();
-        Assert.Equal(5, PlayerPreferences._avalabileAds);
+        Frame();
+        Assert.Equal(("0:0:0", 5), (label.text, PlayerPreferences._avalabileAds));
         label.GetComponent<Reward_Timer>().DoubleReward();
-        Assert.Equal((10, 10), (PlayerPreferences._avalabileAds, Pref("AvalabileADS")));
+        Run(2);
+        Assert.Equal(("0:0:0", 10, 10), (label.text, PlayerPreferences._avalabileAds, Pref("AvalabileADS")));
+    }
+
+    [Fact]
+    public void J25_Reward_Timer_ARewardTimePastMidnightIsNotADayTooLong()
+    {
+        foreach ((string now, string next, string shown, int ads) in new[] { ("22:15:00", "25:15:00", "3:0:0", 0), ("00:30:00", "25:15:00", "0:45:0", 0), ("08:00:00", "11:41:09", "0:0:0", 5) })
+        {
+            Text label = Timer(now, next);
+            Frame();
+            Frame();
+            Assert.Equal((shown, ads), (label.text, PlayerPreferences._avalabileAds));
+        }
     }
 
     [Fact]

@@ -76,10 +76,12 @@ public class ModsTests : SceneTest
         Frame();
         TEMP_MODS mine = garage.Shown, theirs = garage.Selector._spawnedVehicles[1].GetComponent<TEMP_MODS>();
         PhotonPlayer other = new PhotonPlayer();
-        other.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "vehicle_color", "9" }, { "vehicle_wheels_color_id", "2" }, { "vehicle_wheels_id", "0" }, { "vehicle_stage", "1" }, { "vehicle_plate", "THEIRS" } });
         theirs.photonView = theirs.GetComponent<PhotonView>();
         theirs.photonView.owner = other;
         theirs.gameObject.SetActive(true);
+        Run(3.5f);
+        Assert.False(theirs.FINISHED_LOADING_MODS);
+        other.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "vehicle_color", "9" }, { "vehicle_wheels_color_id", "2" }, { "vehicle_wheels_id", "0" }, { "vehicle_stage", "1" }, { "vehicle_plate", "THEIRS" } });
         Run(4);
         Assert.Equal(("7", "MINE"), (PhotonNetwork.player.customProperties["vehicle_color"], PhotonNetwork.player.customProperties["vehicle_plate"]));
         Assert.Equal((7, 9, 1), (mine.VEHICLE_COLOR, theirs.VEHICLE_COLOR, theirs.CURRENT_STAGE));
@@ -104,7 +106,6 @@ public class ModsTests : SceneTest
         GarageScene garage = Garage();
         Frame();
         garage.Selector.SelectVehicle();
-        garage.Mods.pVehicleObject = garage.Shown.gameObject;
         Run(3.5f);
         return garage;
     }
@@ -149,6 +150,7 @@ public class ModsTests : SceneTest
         Assert.Equal((10000, 1), (PlayerPreferences._playerMoney, PlayerPrefs.GetInt("AE86" + PlayerPreferencesID.CURRENT_VEHICLE_STAGE)));
         Assert.False(garage.Selector.stage_locks[1].activeSelf || garage.Selector.buyStageButton.activeSelf);
         Assert.True(garage.Selector.stage_check[1].activeSelf);
+        Assert.False(mods.STOCK_STAGE_CHECKMARK.activeSelf);
     }
 
     [Fact]

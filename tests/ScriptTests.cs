@@ -199,7 +199,7 @@ public class ScriptTests : SceneTest
             glow = Make("Glow");
             light.gameObject.AddComponent<RCC_LIGHT_ACTIVE>().lightRenderer = glow;
         });
-        light.intensity = 0.05f;
+        light.intensity = 0.07f;
         Frame();
         Assert.False(glow.activeSelf);
         light.intensity = 0.08f;

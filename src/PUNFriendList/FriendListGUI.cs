@@ -369,9 +369,9 @@ namespace PUNFriendList
             //Update GUI
             UpdateFriends(true);
 
-            // No FindFriends request is sent for an empty list, so the plates are cleared here
-            // directly.
-            if (Friends.Count == 0) ClearStore();
+            // No FindFriends request is sent for an empty list, so the plates and the count are
+            // cleared here directly.
+            if (Friends.Count == 0) { ClearStore(); UpdateCount(new FriendInfo[0]); }
 
             DoEvent = true;
         }
