@@ -716,7 +716,7 @@ public class PlayerPreferences : MonoBehaviour
         int.TryParse(h, out hr);
         hr += 3;
 
-        h = hr.ToString();
+        h = (hr % 24).ToString();
         if (h.Length < 2)
             h = "0" + h;
 
@@ -729,7 +729,7 @@ public class PlayerPreferences : MonoBehaviour
 
         hr += 3;
 
-        h = hr.ToString();
+        h = (hr % 24).ToString();
         if (h.Length < 2)
             h = "0" + h;
 

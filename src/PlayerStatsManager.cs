@@ -97,7 +97,12 @@ public class PlayerStatsManager : MonoBehaviour {
         {
             PlayerPreferences.ChangeIntPreferences(PlayerPreferencesID.STATS_GOLD, GetPlayerGold() + amount);
             PlayerPreferences._playerGold = GetPlayerGold() + amount;
-            txt_Gold.text = "" + PlayerPreferences._playerGold;
+
+            if (txt_Gold != null)
+            {
+                txt_Gold.text = "" + PlayerPreferences._playerGold;
+            }
+
             return true;
         }
 	}

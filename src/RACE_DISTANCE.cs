@@ -37,11 +37,10 @@ public partial class RACE_DISTANCE : MonoBehaviour
        //Set the Text
        DISTANCE_VALUE.text = METERS.ToString("F1") + " " + UNITS;
        //set the payout based on the distance multiplication text
-       PAYOUT += (METERS);
+       PAYOUT = (METERS);
        //Pass the distance value to the total distance text
        TOTAL_DISTANCE.text = DISTANCE_VALUE.text;
-       // Payout adds the running kilometre total on every physics step, so it grows faster the
-       // further the car has gone.
+       // Payout is the kilometres driven so far, so it stands still while the car does.
        TOTAL_PAYOUT.text = (MULTIPLIED_PAYOUT > 0 ? MULTIPLIED_PAYOUT : PAYOUT).ToString("0");
 
     }

@@ -115,6 +115,8 @@ public class RCC_CarSelectionExample : MonoBehaviour
         if (PlayerPreferences.isCarUnlocked(vehiclename[0]))
         {
             buyVehicleButton.SetActive(false);
+            btnVehicleGold.SetActive(false);
+            btnVehicleMoney.SetActive(false);
             selectVehicleButton.SetActive(true);
         }
         else

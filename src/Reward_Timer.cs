@@ -70,8 +70,13 @@ public class Reward_Timer : MonoBehaviour {
                 }
 
                 hours -= currentHours;
-                // The wait is never more than 3 hours, so a longer one is a reward time past
-                // midnight that was not wrapped ("25:15:00"): it is a day too long.
+                // A reward time past midnight ("01:15:00" at 22:15) comes out a day short.
+                if (hours < 0)
+                {
+                    hours += 24;
+                }
+                // The wait is never more than 3 hours, so a longer one is a reward time that has
+                // passed, or one saved unwrapped ("25:15:00"): it is a day too long.
                 if (hours * 3600 + minutes * 60 + seconds > 3 * 3600)
                 {
                     hours -= 24;

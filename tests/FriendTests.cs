@@ -135,6 +135,7 @@ public class FriendTests : SceneTest
         PhotonServer.Connect("Bo");
         Run(2);
         Assert.Equal("2 ONLINE", list.FriendCount.text);
+        EngineHost.Broadcast("OnJoinedLobby");
         Type(list.FriendInputField, "Cy");
         Run(0.1f);
         Assert.Equal("Ann|Bo|Cy", PlayerPrefs.GetString("KimFriendList"));

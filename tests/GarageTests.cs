@@ -123,6 +123,10 @@ public class GarageTests : SceneTest
         Assert.Equal(("09:05:07", "12:05:07", "15:05:07"), (PlayerPreferences._outOfAdsTime, PlayerPreferences._nextRewardTime, PlayerPreferences._2ndRewardTime));
         Assert.Equal("12:05:07", PlayerPrefs.GetString("Next_Reward_Time"));
         Assert.NotNull(garage.RewardTimer.GetComponent<Reward_Timer>());
+        GarageScene.Time.Clock = () => new DateTime(2026, 1, 1, 22, 5, 7);
+        PlayerPreferences.SetTimeFromServer(true);
+        Run(0.1f);
+        Assert.Equal(("01:05:07", "04:05:07"), (PlayerPreferences._nextRewardTime, PlayerPreferences._2ndRewardTime));
     }
 
     [Fact]
@@ -175,6 +179,7 @@ public class GarageTests : SceneTest
         Assert.True(PlayerPreferences.isCarUnlocked("SUPRA"));
         Assert.Equal(5, PlayerPreferences._playerGold);
         Assert.True(selector.selectVehicleButton.activeSelf);
+        Assert.False(selector.btnVehicleGold.activeSelf);
         selector.NextVehicle();
         Assert.Equal("30000", garage.Price.text);
         Assert.True(selector.btnVehicleMoney.activeSelf);
@@ -183,6 +188,7 @@ public class GarageTests : SceneTest
         selector.BuyVehicle();
         Assert.True(PlayerPreferences.isCarUnlocked("M3"));
         Assert.Equal(0, PlayerPreferences._playerMoney);
+        Assert.False(selector.btnVehicleMoney.activeSelf);
         selector.PreviousVehicle();
         Assert.Equal(new[] { false, false, true, false }, selector._spawnedVehicles.Select(c => c.gameObject.activeSelf));
     }
@@ -287,7 +293,7 @@ public class GarageTests : SceneTest
     [Fact]
     public void J25_Reward_Timer_ARewardTimePastMidnightIsNotADayTooLong()
     {
-        foreach ((string now, string next, string shown, int ads) in new[] { ("22:15:00", "25:15:00", "3:0:0", 0), ("00:30:00", "25:15:00", "0:45:0", 0), ("08:00:00", "11:41:09", "0:0:0", 5) })
+        foreach ((string now, string next, string shown, int ads) in new[] { ("22:15:00", "25:15:00", "3:0:0", 0), ("22:15:00", "01:15:00", "3:0:0", 0), ("00:30:00", "25:15:00", "0:45:0", 0), ("08:00:00", "11:41:09", "0:0:0", 5) })
         {
             Text label = Timer(now, next);
             Frame();

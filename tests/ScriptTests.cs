@@ -382,15 +382,15 @@ public class ScriptTests : SceneTest
             race.VIDEO_ADS_BTN = Make("Video");
         });
         EngineHost.Step(0.02f);
-        race.transform.position = new Vector3(1500, 0, 0);
+        race.transform.position = new Vector3(2000, 0, 0);
         EngineHost.Step(0.02f);
         EngineHost.Step(0.02f);
-        Assert.Equal(("1.5 KM", "1.5 KM", "3"), (race.DISTANCE_VALUE.text, race.TOTAL_DISTANCE.text, race.TOTAL_PAYOUT.text));
+        Assert.Equal(("2.0 KM", "2.0 KM", "2"), (race.DISTANCE_VALUE.text, race.TOTAL_DISTANCE.text, race.TOTAL_PAYOUT.text));
         race.ADS_MONEY_MULTIPLY();
-        Assert.Equal("15", race.TOTAL_PAYOUT.text);
+        Assert.Equal("10", race.TOTAL_PAYOUT.text);
         Assert.True(race.VIDEO_ADS_BTN.activeSelf);
         Run(0.3f);
-        Assert.Equal("15", race.TOTAL_PAYOUT.text);
+        Assert.Equal("10", race.TOTAL_PAYOUT.text);
         Assert.False(race.VIDEO_ADS_BTN.activeSelf);
     }
 

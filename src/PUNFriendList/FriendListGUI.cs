@@ -212,9 +212,10 @@ namespace PUNFriendList
             // With no saved key this yields "Null", so a new player starts with a single "Null"
             // entry. UpdateFriends skips plates with that name.
             string savedList = PlayerPrefs.GetString(FriendSaveKey, "Null");
+            Friends.Clear();
            
-            // An empty saved string, left by saving an empty list, adds nothing. Loaded names are
-            // appended to Friends.
+            // An empty saved string, left by saving an empty list, adds nothing. Loaded names
+            // replace Friends, so joining the lobby again does not add them twice.
             if (!string.IsNullOrEmpty(savedList))
             {
                  
@@ -288,8 +289,8 @@ namespace PUNFriendList
                 //Get All Added Names
                 var nameHistory = GameObject.FindGameObjectsWithTag("FriendName");
 
-                // Duplicates are checked only against names shown on objects tagged FriendName,
-                // not against Friends itself.
+                // Duplicates are checked against names shown on objects tagged FriendName and
+                // against Friends itself.
                 bool mRegisterName = true;
 
                 string nameInput = field.text;
@@ -312,7 +313,7 @@ namespace PUNFriendList
                         }
                     }
 
-                    if (!mRegisterName)
+                    if (!mRegisterName || Friends.Contains(nameInput))
                     {
                         return; //if Name is Registered Return
                     }
