@@ -270,72 +270,72 @@ public class PlayerPreferences : MonoBehaviour
     public static void LoadFromDatabase()
     {
         string temp_string;
-        int pos, pop;
+        int pos, end;
 
         pos = SAVE_STRING.IndexOf("%");
 
-        string ppp = SAVE_STRING.Substring(0, pos);
+        string dataBaseString = SAVE_STRING.Substring(0, pos);
 
-        pos = 0; pop = 0;
+        pos = 0; end = 0;
 
-        pop = ppp.IndexOf("~", pos);
-        _vehName = ppp.Substring(pos, pop - pos);
-        pos = pop + 1;
+        end = dataBaseString.IndexOf("~", pos);
+        _vehName = dataBaseString.Substring(pos, end - pos);
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _vehID);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        _vehPlate = ppp.Substring(pos, pop - pos);
-        pos = pop + 1;
+        end = dataBaseString.IndexOf("~", pos);
+        _vehPlate = dataBaseString.Substring(pos, end - pos);
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _vehColor);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _vehWColor);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _wheelsID);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _vehicleStage);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _playerMoney);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _playerGold);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        _playerName = ppp.Substring(pos, pop - pos);
-        pos = pop + 1;
+        end = dataBaseString.IndexOf("~", pos);
+        _playerName = dataBaseString.Substring(pos, end - pos);
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _avatarID);
-        pos = pop + 1;
+        pos = end + 1;
 
-        pop = ppp.IndexOf("~", pos);
-        temp_string = ppp.Substring(pos, pop - pos);
+        end = dataBaseString.IndexOf("~", pos);
+        temp_string = dataBaseString.Substring(pos, end - pos);
         int.TryParse(temp_string, out _adFree);
-        pos = pop + 1;
+        pos = end + 1;
 
-        temp_string = ppp.Substring(pos, 1);
+        temp_string = dataBaseString.Substring(pos, 1);
         if (temp_string[0] == '1')
             _useAuto = true;
         else
@@ -343,13 +343,11 @@ public class PlayerPreferences : MonoBehaviour
 
         SavePreferences();
 
-        int count = 0;
-
-        count = SAVE_STRING.IndexOf("%");
+        int flagsStart = SAVE_STRING.IndexOf("%");
 
         RCC_CarSelectionExample sel = FindObjectOfType<RCC_CarSelectionExample>();
 
-        count += 1;
+        flagsStart += 1;
         for (int i = 0; i < sel._spawnedVehicles.Count; i++)
         {
             string[] actualName = sel._spawnedVehicles[i].gameObject.name.Split(new string[] { "(" }, System.StringSplitOptions.None);
@@ -357,12 +355,12 @@ public class PlayerPreferences : MonoBehaviour
             //Car Unlocked
             int isCarUnlocked;
 
-            temp_string = SAVE_STRING.Substring(count + i, 1);
+            temp_string = SAVE_STRING.Substring(flagsStart + i, 1);
             int.TryParse(temp_string, out isCarUnlocked);
             PlayerPrefs.SetInt(actualName[0] + PlayerPreferencesID.VEHICLE_UNLOCKED, isCarUnlocked);
 
             //Car Wheel
-            int pos3 = count + 53 + (392 * i);
+            int pos3 = flagsStart + 53 + (392 * i);
             for (int j = 0; j < 392; j++)
             {
                 int isWheelUnlocked;
@@ -373,7 +371,7 @@ public class PlayerPreferences : MonoBehaviour
             }
 
             //Car Colors
-            pos3 = count + 53 + 20776 + (25 * i);
+            pos3 = flagsStart + 53 + 20776 + (25 * i);
             for (int j = 0; j < 25; j++)
             {
                 int isColorUnlocked;
@@ -384,7 +382,7 @@ public class PlayerPreferences : MonoBehaviour
             }
 
             //Car Stage
-            pos3 = count + 53 + 20776 + 1325 + (3 * i);
+            pos3 = flagsStart + 53 + 20776 + 1325 + (3 * i);
             for (int j = 0; j < 3; j++)
             {
                 int isStageUnlocked;
@@ -395,7 +393,7 @@ public class PlayerPreferences : MonoBehaviour
             }
 
             //Car Wheel Colors
-            pos3 = count + 53 + 20776 + 1325 + 159 + (10 * i);
+            pos3 = flagsStart + 53 + 20776 + 1325 + 159 + (10 * i);
             for (int j = 0; j < 10; j++)
             {
                 int isWheelColorUnlocked;
@@ -468,9 +466,9 @@ public class PlayerPreferences : MonoBehaviour
 
     public static bool isVehicleStageUnlocked(int _vehStage)
     {
-        int isColorUnlocked = PlayerPrefs.GetInt(GetVehicleName() + "_" + _vehStage + PlayerPreferencesID.VEHICLE_STAGE_UNLOCKED);
+        int isStageUnlocked = PlayerPrefs.GetInt(GetVehicleName() + "_" + _vehStage + PlayerPreferencesID.VEHICLE_STAGE_UNLOCKED);
 
-        if (isColorUnlocked == 1)
+        if (isStageUnlocked == 1)
             return true;
         else
             return false;
@@ -478,9 +476,9 @@ public class PlayerPreferences : MonoBehaviour
 
     public static bool isVehicleStageUnlocked(int _vehStage, string name)
     {
-        int isColorUnlocked = PlayerPrefs.GetInt(name + "_" + _vehStage + PlayerPreferencesID.VEHICLE_STAGE_UNLOCKED);
+        int isStageUnlocked = PlayerPrefs.GetInt(name + "_" + _vehStage + PlayerPreferencesID.VEHICLE_STAGE_UNLOCKED);
 
-        if (isColorUnlocked == 1)
+        if (isStageUnlocked == 1)
             return true;
         else
             return false;
@@ -488,9 +486,9 @@ public class PlayerPreferences : MonoBehaviour
 
     public static bool isWheelColorUnlocked(int caliperID)
     {
-        int isColorUnlocked = PlayerPrefs.GetInt(GetVehicleName() + "_" + caliperID + PlayerPreferencesID.VEHICLE_WHEELS_COLOR_UNLOCKED);
+        int isWheelColorUnlocked = PlayerPrefs.GetInt(GetVehicleName() + "_" + caliperID + PlayerPreferencesID.VEHICLE_WHEELS_COLOR_UNLOCKED);
 
-        if (isColorUnlocked == 1)
+        if (isWheelColorUnlocked == 1)
             return true;
         else
             return false;
@@ -498,9 +496,9 @@ public class PlayerPreferences : MonoBehaviour
 
     public static bool isWheelColorUnlocked(int caliperID, string name)
     {
-        int isColorUnlocked = PlayerPrefs.GetInt(name + "_" + caliperID + PlayerPreferencesID.VEHICLE_WHEELS_COLOR_UNLOCKED);
+        int isWheelColorUnlocked = PlayerPrefs.GetInt(name + "_" + caliperID + PlayerPreferencesID.VEHICLE_WHEELS_COLOR_UNLOCKED);
 
-        if (isColorUnlocked == 1)
+        if (isWheelColorUnlocked == 1)
             return true;
         else
             return false;
@@ -508,9 +506,9 @@ public class PlayerPreferences : MonoBehaviour
 
     public static bool isCarUnlocked(string vehName)
     {
-        int isColorUnlocked = PlayerPrefs.GetInt(vehName + PlayerPreferencesID.VEHICLE_UNLOCKED);
+        int isCarUnlocked = PlayerPrefs.GetInt(vehName + PlayerPreferencesID.VEHICLE_UNLOCKED);
 
-        if (isColorUnlocked == 1)
+        if (isCarUnlocked == 1)
             return true;
         else
             return false;

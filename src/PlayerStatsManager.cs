@@ -46,7 +46,7 @@ public class PlayerStatsManager : MonoBehaviour {
 	{
         if (GetPlayerMoney() + amount < 0)
         {
-            StartCoroutine(NOT_ENOUGH_CASH_FOR_PAINT());
+            StartCoroutine(NOT_ENOUGH_CASH());
             return false;
         }
         else
@@ -90,7 +90,7 @@ public class PlayerStatsManager : MonoBehaviour {
 	{
         if (GetPlayerGold() + amount < 0)
         {
-            StartCoroutine(NOT_ENOUGH_GOLD_FOR_PAINT());
+            StartCoroutine(NOT_ENOUGH_GOLD());
             return false;
         }
         else
@@ -114,14 +114,14 @@ public class PlayerStatsManager : MonoBehaviour {
 	}
 	#endregion
 
-  IEnumerator NOT_ENOUGH_CASH_FOR_PAINT()
+  IEnumerator NOT_ENOUGH_CASH()
   {
       INSUFFICIENT_CASH.SetActive(true);
       yield return new WaitForSeconds(2f);
       INSUFFICIENT_CASH.SetActive(false);
   }
 
-  IEnumerator NOT_ENOUGH_GOLD_FOR_PAINT()
+  IEnumerator NOT_ENOUGH_GOLD()
   {
       INSUFFICIENT_GOLD.SetActive(true);
       yield return new WaitForSeconds(2f);

@@ -15,29 +15,29 @@ public partial class RACE_DISTANCE : MonoBehaviour
 
     private float PAYOUT;
     private float MULTIPLIED_PAYOUT;
-    private float METERS;
+    private float KILOMETERS;
     private string UNITS = "KM";
-    private Vector3 CAR_SPAWN;
+    private Vector3 LAST_POSITION;
 
     private void Start()
     { 
        //start count meters
-       CAR_SPAWN = this.transform.position;
+       LAST_POSITION = this.transform.position;
     }
 
     private void FixedUpdate()
     { 
        // Adds the straight-line distance moved since the last physics step, divided by 1000 to
        // turn metres into kilometres.
-       METERS += Vector3.Distance(this.transform.position, CAR_SPAWN)/1000;
+       KILOMETERS += Vector3.Distance(this.transform.position, LAST_POSITION)/1000;
        // Moving the reference point each step means only the new distance is counted, not the
        // distance from the start.
-       CAR_SPAWN = this.transform.position;
+       LAST_POSITION = this.transform.position;
 
        //Set the Text
-       DISTANCE_VALUE.text = METERS.ToString("F1") + " " + UNITS;
+       DISTANCE_VALUE.text = KILOMETERS.ToString("F1") + " " + UNITS;
        //set the payout based on the distance multiplication text
-       PAYOUT = (METERS);
+       PAYOUT = (KILOMETERS);
        //Pass the distance value to the total distance text
        TOTAL_DISTANCE.text = DISTANCE_VALUE.text;
        // Payout is the kilometres driven so far, so it stands still while the car does.

@@ -137,9 +137,9 @@ public class RCC_CarSelectionExample : MonoBehaviour
 
         for (int i = 0; i < spawnableVehicles.Length; i++)
         {
-            RCC_CarControllerV3 vehiclex = RCC.SpawnRCC(spawnableVehicles[i], spawnPosition.position, spawnPosition.rotation, false, false, false);
-            vehiclex.gameObject.SetActive(false);
-            _spawnedVehicles.Add(vehiclex);
+            RCC_CarControllerV3 vehicle = RCC.SpawnRCC(spawnableVehicles[i], spawnPosition.position, spawnPosition.rotation, false, false, false);
+            vehicle.gameObject.SetActive(false);
+            _spawnedVehicles.Add(vehicle);
         }
 
         Debug.Log("Loading Preferences - Vehicle ID: " + PlayerPreferences._vehID);

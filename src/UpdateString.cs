@@ -99,11 +99,9 @@ public class UpdateString : MonoBehaviour {
     #region LastResortLoad
     public void LoadFromDatabase()
     {
-        int o = 0;
-
         //Loads save data
-        o = saved_data.IndexOf("%");
-        string dataBaseString = saved_data.Substring(0, o);
+        int flagsStart = saved_data.IndexOf("%");
+        string dataBaseString = saved_data.Substring(0, flagsStart);
         string temp;
         int index = 0, i = 0;
 
@@ -204,7 +202,7 @@ public class UpdateString : MonoBehaviour {
         PlayerPrefs.SetInt("GearBox Status",
                 outInt);
 
-        o++;
+        flagsStart++;
 
         for (var count = 0; count < Cars.Count; count++)
         {
@@ -212,13 +210,13 @@ public class UpdateString : MonoBehaviour {
             int val;
 
             // Update base vehicle availability
-            string temp1 = saved_data.Substring(o + count, 1);
+            string temp1 = saved_data.Substring(flagsStart + count, 1);
             int.TryParse(temp1, out val);
             PlayerPrefs.SetInt(key + PlayerPreferencesID.VEHICLE_UNLOCKED,
                     val);
 
             //Vehicle wheel unlocks
-            int startIndex = o + 53 + 392 * count;
+            int startIndex = flagsStart + 53 + 392 * count;
             for (int j = 0; j < 392; j++)
             {
                 temp1 = saved_data.Substring(startIndex + j, 1);
@@ -230,7 +228,7 @@ public class UpdateString : MonoBehaviour {
             }
 
             //Vehicle Color unlocks
-            startIndex = o + 53 + 20776 + 25 * count;
+            startIndex = flagsStart + 53 + 20776 + 25 * count;
             for (int j = 0; j < 25; j++)
             {
                 temp1 = saved_data.Substring(startIndex + j, 1);
@@ -240,7 +238,7 @@ public class UpdateString : MonoBehaviour {
             }
 
             //Vehicle Stage unlocks
-            startIndex = o + 53 + 20776 + 1325 + 3 * count;
+            startIndex = flagsStart + 53 + 20776 + 1325 + 3 * count;
             for (int j = 0; j < 3; j++)
             {
                 temp1 = saved_data.Substring(startIndex + j, 1);
@@ -250,7 +248,7 @@ public class UpdateString : MonoBehaviour {
             }
 
             //Vehicle wheels color unlocks
-            startIndex = o + 53 + 20776 + 1325 + 159 + 10 * count;
+            startIndex = flagsStart + 53 + 20776 + 1325 + 159 + 10 * count;
             for (int j = 0; j < 10; j++)
             {
                 temp1 = saved_data.Substring(startIndex + j, 1);

@@ -92,12 +92,12 @@ public class VehicleModsManager : MonoBehaviour
         Debug.Log("Resetting all vehicles to initial.");
 
         //Reset each vehicle to initial state
-        GameObject vms = GameObject.Find("_RCCCarSelectionExample");
-        for (int i = 0; i < vms
+        GameObject carSelection = GameObject.Find("_RCCCarSelectionExample");
+        for (int i = 0; i < carSelection
                .GetComponent<RCC_CarSelectionExample>().spawnableVehicles.Length; i++)
         {
             //Each of the "spawnable" vehicles and its specific attributes
-            Transform vehicle = vms.GetComponent
+            Transform vehicle = carSelection.GetComponent
                     <RCC_CarSelectionExample>().spawnableVehicles[i].transform;
 
             string vehicleName = vehicle.name;
@@ -481,13 +481,13 @@ public class VehicleModsManager : MonoBehaviour
 
         if (pVehicleObject != null)
         {
-            VehiclePreferences rVehOb_preferences = PlayerPreferences.GetVehiclePreferences
+            VehiclePreferences vehPrefs = PlayerPreferences.GetVehiclePreferences
                (pVehicleObject.transform.name);
 
-            STOCK_STAGE_CHECKMARK.SetActive(rVehOb_preferences.vehicleStage == 0);
+            STOCK_STAGE_CHECKMARK.SetActive(vehPrefs.vehicleStage == 0);
                 
 
-            Debug.Log("veh stage: " + rVehOb_preferences.vehicleStage);
+            Debug.Log("veh stage: " + vehPrefs.vehicleStage);
 
             for (int i = 1; i < CarSelectionObject.GetComponent<RCC_CarSelectionExample>().
                 stage_locks.Length; i++)
@@ -496,7 +496,7 @@ public class VehicleModsManager : MonoBehaviour
                 {
                     CarSelectionObject.GetComponent<RCC_CarSelectionExample>().stage_locks[i].SetActive(false);
                     
-                    if (i == rVehOb_preferences.vehicleStage)
+                    if (i == vehPrefs.vehicleStage)
                     {
                         CarSelectionObject.GetComponent<RCC_CarSelectionExample>().stage_check[i].SetActive(true);
                     }

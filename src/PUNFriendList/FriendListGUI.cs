@@ -16,7 +16,7 @@ namespace PUNFriendList
         private int _onlineCount = 0;
         private const char Splitter = '|';
         private const float UpdateInSecs = 10f;
-        private int _listStaste;
+        private int _listState;
         
         //Inspector Set references
         public GameObject AvatarSlot;
@@ -136,14 +136,14 @@ namespace PUNFriendList
         public void HideShowList()
         {
             // Starts at 0, so the first call hides the list.
-            switch (_listStaste)
+            switch (_listState)
             {
                 case 0:
-                    _listStaste = 1;
+                    _listState = 1;
                     FriendCanvas.enabled = false;
                     break;
                 case 1:
-                    _listStaste = 0;
+                    _listState = 0;
                     FriendCanvas.enabled = true;
                     break;
             }
