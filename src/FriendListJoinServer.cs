@@ -36,7 +36,7 @@ public class FriendListJoinServer : Photon.MonoBehaviour
 
     public void Update()
     {
-        if (LoginInputField.GetComponent<InputField>().isFocused && LoginInputField.text != string.Empty && Input.GetKey(KeyCode.Return))
+        if (LoginInputField.isFocused && LoginInputField.text != string.Empty && Input.GetKey(KeyCode.Return))
         {
             // Reads the LoginName text rather than the field, then clears the field so a held
             // Return does not resend.

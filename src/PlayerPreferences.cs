@@ -646,8 +646,7 @@ public class PlayerPreferences : MonoBehaviour
     {
         VehiclePreferences vehPrefs = new VehiclePreferences();
 
-        ExitGames.Client.Photon.Hashtable _CustomProperties = new ExitGames.Client.Photon.Hashtable();
-        _CustomProperties = player.owner.customProperties;
+        ExitGames.Client.Photon.Hashtable _CustomProperties = player.owner.customProperties;
 
         string vehColorID = (string)_CustomProperties["vehicle_color"];
         string vehWColorID = (string)_CustomProperties["vehicle_wheels_color_id"];

@@ -37,7 +37,7 @@ public partial class RACE_DISTANCE : MonoBehaviour
        //Set the Text
        DISTANCE_VALUE.text = KILOMETERS.ToString("F1") + " " + UNITS;
        //set the payout based on the distance multiplication text
-       PAYOUT = (KILOMETERS);
+       PAYOUT = KILOMETERS;
        //Pass the distance value to the total distance text
        TOTAL_DISTANCE.text = DISTANCE_VALUE.text;
        // Payout is the kilometres driven so far, so it stands still while the car does.

@@ -95,7 +95,7 @@ public class TEMP_MODS : MonoBehaviour
         // Throws if no object is tagged RCCANV. The shaders are only looked up when the dashboard
         // inputs exist.
         inputs = GameObject.FindWithTag("RCCANV").GetComponent<RCC_DashboardInputs>(); 
-        if (inputs as UnityEngine.Object)
+        if (inputs)
         {
             standard = Shader.Find("Standard");
             CUSTOM_PAINT_SHADER = Shader.Find("Custom/GR3DCarPaint");
@@ -373,11 +373,11 @@ public class TEMP_MODS : MonoBehaviour
             VEHICLE_WHEEL_MODELS = VEHICLE_MODELS.transform.GetChild(i).gameObject;
             //saving data
             GameObject CurrentObj = null;
-            for (int j = 0; j < VEHICLE_WHEEL_MODELS.transform.transform.childCount; j++)
+            for (int j = 0; j < VEHICLE_WHEEL_MODELS.transform.childCount; j++)
             {   
                 if (VEHICLE_WHEEL_MODELS.transform.GetChild(j).gameObject.activeSelf)
                 {
-                    CurrentObj = VEHICLE_WHEEL_MODELS.transform.GetChild(j).transform.gameObject;
+                    CurrentObj = VEHICLE_WHEEL_MODELS.transform.GetChild(j).gameObject;
                 }
             }
             // Throws if a slot has no active child. A wheel model without nested children keeps

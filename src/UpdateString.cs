@@ -85,11 +85,9 @@ public class UpdateString : MonoBehaviour {
             //It will only get it if player has NO saved data
             PlayerPrefs.SetInt("LoadOnStart", 0);
 
-            string saveTemp = returned;
-                
-            if(saveTemp != string.Empty)
+            if(returned != string.Empty)
             {
-                saved_data = saveTemp;
+                saved_data = returned;
                 LoadFromDatabase();
             }
         }

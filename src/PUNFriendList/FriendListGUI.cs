@@ -71,7 +71,7 @@ namespace PUNFriendList
                 
                 // GetKey stays true while Return is held; clearing the field makes later frames
                 // fail the empty-text check.
-                if (FriendInputField.GetComponent<InputField>().isFocused && FriendInputField.text != string.Empty && Input.GetKey(KeyCode.Return))
+                if (FriendInputField.isFocused && FriendInputField.text != string.Empty && Input.GetKey(KeyCode.Return))
                 {
                     AddNewFriend(FriendInputField);
                     FriendInputField.text = string.Empty;
@@ -230,7 +230,7 @@ namespace PUNFriendList
             // uses whatever PhotonNetwork.Friends already holds.
             PhotonNetwork.FindFriends(Friends.ToArray());
 
-            GetComponent<FriendListGUI>().UpdateFriends(true);
+            UpdateFriends(true);
         }
 
         public void InstantiateList(string[] friends)
