@@ -680,7 +680,7 @@ public class PlayerPreferences : MonoBehaviour
         {
             string text = page.downloadHandler.text;
             int pos1 = text.IndexOf(time_div);
-            pos1 += 15;
+            pos1 += time_div.Length;
 
             if (updateRewardAds)
             {
